@@ -1,0 +1,10 @@
+public class Answer
+{
+    public string Text;
+    public int NextDialogueKey;
+    public Answer(string text, int nextDialogueKey)
+    {
+        this.Text = text;
+        this.NextDialogueKey = nextDialogueKey;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class InfoSO : ScriptableObject
+{
+    public int ID
+    {
+        get => GetInstanceID();
+    }
+    [field: SerializeField] public string Name { get; set; }
+    [field: SerializeField] public Sprite Image { get; set; }
+}
