@@ -1,0 +1,12 @@
+public enum DossierFieldType
+{
+    Name,
+    Age,
+    Occupation,
+    LikePizza,
+    DislikePizza,
+    Allergy,
+    Hobbies,
+    Characteristic,
+    Testimony
+}

@@ -1,0 +1,6 @@
+public enum FieldStatus
+{
+    Empty,
+    FromDialogue,
+    FromVariance
+}
