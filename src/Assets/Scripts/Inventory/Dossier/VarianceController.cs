@@ -60,7 +60,7 @@ public class VarianceController : MonoBehaviour
     private void HandleSelectClueClicked()
     {
         string varianceKey = $"{CurrentSuspect.Key}_{FieldType}_variance";
-        if (IsVariance(varianceKey, CurrentClue.Key))
+        if (GameScene.Instance.DossierController.GetFieldTextFromData(varianceKey)?.Trim() == CurrentClue.Key)
         {
             string clueTitle = GameScene.Instance.CluesController.GetClueInfo(CurrentClue.Key).Title;
             CurrentSuspect.ChangeFieldStatus(FieldType, FieldStatus.FromVariance, clueTitle);
@@ -76,15 +76,5 @@ public class VarianceController : MonoBehaviour
         }
 
         HideSelectCluePopup();
-    }
-
-    private bool IsVariance(string varianceKey, string clueKey)
-    {
-        foreach (string line in Game.Instance.DataFileCSV)
-        {
-            string[] data = line.Split(';');
-            if (data[0] == varianceKey && data[1].Trim() == clueKey) { return true; }
-        }
-        return false;
     }
 }
