@@ -61,6 +61,9 @@ public class GameTests : IDisposable
     [Fact]
     public void TalkShowsLinesAnswersAndEndsWithTheDialoguesClue()
     {
+        // Dialogue 20's lines and answers are not dialogue 2's.
+        typeof(Game).GetProperty(nameof(Game.DataFileCSV)).SetValue(Game.Instance, Game.Instance.DataFileCSV
+            .Append("dialogue_luigi_20_0_luigi;Двадцатый разговор").Append("answer_luigi_20_0;Чужой ответ;0").ToArray());
         string screen = Run("talk luigi");
         Assert.Contains("CharacterName: Дэн", screen);
         Assert.DoesNotContain("Character luigi", screen);
@@ -165,10 +168,14 @@ public class GameTests : IDisposable
     [Fact]
     public void ClickingASuspectShowsHisDossier()
     {
-        Run("talk marco", "close dialogue", "talk luigi", "next", "next", "answer 0", "next", "next", "tab", "dossier");
+        Run("talk marco", "close dialogue", "talk luigi", "next", "next", "answer 0", "next", "next");
+        Run("talk luigi", "next", "next", "answer 1", "next", "dossier");
 
         Assert.Contains("Name: Марко", Run("click 0"));
         string screen = Run("click 1");
+        Assert.Contains("Testimony: Весь вечер был в пиццерии", screen);
+        Assert.DoesNotContain("Весь вечер", Run("click 0"));
+        screen = Run("click 1");
 
         Assert.Contains("SuspectImage [luigi]", screen);
         Assert.Contains("Name: Луиджи", screen);

@@ -141,7 +141,7 @@ public class DialogueController : MonoBehaviour
             string[] data = line.Split(';');
             string dataLineKey = data[0];
 
-            if (dataLineKey.Contains(dialogueKey))
+            if (dataLineKey.StartsWith(dialogueKey + "_"))
             {
                 string[] dataLineKeyParts = dataLineKey.Split("_");
                 if (dataLineKeyParts.Length == 5 && dataLineKeyParts[4].Trim() == "Player")
@@ -171,7 +171,7 @@ public class DialogueController : MonoBehaviour
                 }
             }
             
-            if (dataLineKey.Contains(dialogue.AnswersKey))
+            if (dataLineKey.StartsWith(dialogue.AnswersKey + "_"))
             {
                 string text = $"{data[1]}";
                 int nextDialogueKey = System.Convert.ToInt32(data[2]);

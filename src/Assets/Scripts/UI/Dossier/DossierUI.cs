@@ -90,6 +90,7 @@ public class DossierUI : PageUI<SuspectEntry, DossierCellUI>
         selectedSuspectAllergy.text = allergyPrefix;
         selectedSuspectHobbies.text = "";
         selectedSuspectCharacteristic.text = "";
+        selectedSuspectTestimony.text = "";
         selectedSuspectInterrogationImage.SetActive(false);
     }
 
@@ -105,6 +106,7 @@ public class DossierUI : PageUI<SuspectEntry, DossierCellUI>
         selectedSuspectAllergy.text = suspect.Allergy;
         selectedSuspectHobbies.text = suspect.Hobbies;
         selectedSuspectCharacteristic.text = suspect.Characteristic;
+        selectedSuspectTestimony.text = suspect.Testimony;
         selectedSuspectInterrogationImage.SetActive(suspect.IsInterrogationAvailable);
     }
 
