@@ -17,7 +17,7 @@ public class Game : MonoBehaviour
                 if (instance == null)
                 {
                     GameObject go = new GameObject("GameInstance");
-                    Debug.Log($"Инициализация GameInstance");
+                    Debug.Log("Инициализация GameInstance");
                     instance = go.AddComponent<Game>();
                     DontDestroyOnLoad(go);
                 }

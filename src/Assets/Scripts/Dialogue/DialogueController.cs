@@ -173,7 +173,7 @@ public class DialogueController : MonoBehaviour
             
             if (dataLineKey.StartsWith(dialogue.AnswersKey + "_"))
             {
-                string text = $"{data[1]}";
+                string text = data[1];
                 int nextDialogueKey = System.Convert.ToInt32(data[2]);
                 dialogue.Answers.Add(new Answer(text, nextDialogueKey));
             }
