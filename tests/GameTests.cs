@@ -174,15 +174,13 @@ public class GameTests : IDisposable
         Assert.Contains("Name: Марко", Run("click 0"));
         string screen = Run("click 1");
         Assert.Contains("Testimony: Весь вечер был в пиццерии", screen);
-        Assert.DoesNotContain("Весь вечер", Run("click 0"));
-        screen = Run("click 1");
-
         Assert.Contains("SuspectImage [luigi]", screen);
         Assert.Contains("Name: Луиджи", screen);
         Assert.Contains("Occupation: Хозяин пиццерии «Мамма миа»", screen);
         Assert.Contains("LikePizza: Любимая пицца: Маргарита", screen);
         Assert.Contains("DislikePizza: Нелюбимая пицца: Гавайская, ананасы терпеть не может", screen);
         Assert.DoesNotContain("InterrogationMark", screen);
+        Assert.DoesNotContain("Весь вечер", Run("click 0"));
     }
 
     [Fact]
